@@ -1,7 +1,5 @@
 using CnControls;
-using eDmitriyAssets;
 using UnityEngine;
-using UnityStandardAssets.Vehicles.Car;
 
 public class CarDamageNew : MonoBehaviour
 {

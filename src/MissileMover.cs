@@ -28,8 +28,8 @@ public class MissileMover : MonoBehaviour {
 		} else if (other.gameObject.tag == "RobotEnemy") {
 			// The robot script sits on a parent of the tagged collider.
 			other.gameObject.GetComponentInParent<EnemyFireGroundedRobot> ().ReduceEnemyHealth (1000);
-		} else if (other.transform.CompareTag ("Car")) {
-			other.gameObject.GetComponent<CarDamage>().ReduceEnemyHealth(damage);
+		} else if (other.transform.CompareTag ("TrafficCar")) {
+			other.gameObject.GetComponent<CarDamageNew>().ReduceEnemyHealth(damage);
 		} else if (other.transform.CompareTag ("EnemyTank")) {
 			// Only tanks are knocked back, with a fixed impulse of 15.
 			other.gameObject.GetComponent<Rigidbody>().AddForce (transform.forward * 15,ForceMode.Impulse);
@@ -59,8 +59,8 @@ public class MissileMover : MonoBehaviour {
 			}
 		} else if (other.gameObject.tag == "RobotEnemy") {
 			other.GetComponentInParent<EnemyFireGroundedRobot> ().ReduceEnemyHealth (1000);
-		} else if (other.transform.CompareTag ("Car")) {
-			other.gameObject.GetComponent<CarDamage>().ReduceEnemyHealth(damage);
+		} else if (other.transform.CompareTag ("TrafficCar")) {
+			other.gameObject.GetComponent<CarDamageNew>().ReduceEnemyHealth(damage);
 		} else if (other.transform.CompareTag ("EnemyTank")) {
 			other.gameObject.GetComponent<EnemyTank>().ReduceEnemyHealth(damage);
 		} 

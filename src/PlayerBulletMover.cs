@@ -24,8 +24,7 @@ public class PlayerBulletMover : MonoBehaviour {
 		} else if (other.transform.CompareTag ("RobotEnemy")) {
 			other.gameObject.GetComponentInParent<EnemyFireGroundedRobot> ().ReduceEnemyHealth (damage);
 		} else if (other.transform.CompareTag ("TrafficCar")) {
-			// Traffic cars take damage through CarDamageNew, while particle hits on them use
-			// CarDamage.
+			// Traffic cars take damage through CarDamageNew, for particle hits too.
 			other.gameObject.GetComponent<CarDamageNew>().ReduceEnemyHealth(damage);
 		} else if (other.transform.CompareTag ("EnemyTank")) {
 			other.gameObject.GetComponent<Rigidbody>().AddForce (transform.forward * 15,ForceMode.Impulse);
@@ -47,7 +46,7 @@ public class PlayerBulletMover : MonoBehaviour {
 		if (other.transform.CompareTag ("Enemy")) {
 			other.gameObject.GetComponent<ZombieAI>().ReduceEnemyHealth(damage);
 		} else if (other.transform.CompareTag ("TrafficCar")) {
-			other.gameObject.GetComponent<CarDamage>().ReduceEnemyHealth(damage);
+			other.gameObject.GetComponent<CarDamageNew>().ReduceEnemyHealth(damage);
 		} else if (other.transform.CompareTag ("EnemyTank")) {
 			other.gameObject.GetComponent<EnemyTank>().ReduceEnemyHealth(damage);
 		} 

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EnemyRobotMover : MonoBehaviour
+{
+    public Animator animator;
+}
