@@ -113,6 +113,8 @@ public class GameManager : MonoBehaviour
         // Sized from alwaysActiveEnemies before SpawnEnemy first runs. Later calls lower that
         // count to 1 but keep these arrays at full size.
         randomPoints = new int[alwaysActiveEnemies];
+        // -1 marks a free slot, so every spawn point, 0 included, can be drawn.
+        Array.Fill(randomPoints, -1);
         spawnedEnemy = new Transform[alwaysActiveEnemies];
 
         // Only CurrentLevel values 1 to 19 activate the robot and start a level here.
@@ -205,9 +207,8 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The first call spawns alwaysActiveEnemies enemies and every later call spawns one. The int
-    /// Range upper bound is exclusive, so the last spawn point is never chosen: 10 points give
-    /// indices 0 to 8.
+    /// The first call spawns alwaysActiveEnemies enemies and every later call spawns one, each at a
+    /// spawn point not yet taken; any point, the last included, can be drawn.
     /// </summary>
     public void SpawnEnemy()
     {
@@ -222,9 +223,7 @@ public class GameManager : MonoBehaviour
         int i = 0;
         while (i < alwaysActiveEnemies)
         {
-            int rand = UnityEngine.Random.Range(0, spawnPoints.childCount - 1);
-            // randomPoints starts all zero, so index 0 counts as taken until overwritten. The loop
-            // ends only when enough free points remain.
+            int rand = UnityEngine.Random.Range(0, spawnPoints.childCount);
             if (CheckSpawnRand(rand))
             {
                 randomPoints[i] = rand;
