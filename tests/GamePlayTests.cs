@@ -6,13 +6,6 @@ using Xunit;
 
 public class GamePlayTests : GameTest
 {
-    static GameManager StartLevel(int level)
-    {
-        PlayerPrefs.SetInt("CurrentLevel", level);
-        Load(3);
-        return Find<GameManager>();
-    }
-
     [Fact]
     public void SelectingALevelLoadsGamePlay()
     {

@@ -37,6 +37,13 @@ public abstract class GameTest : IDisposable
         Engine.Run(0.04f);
     }
 
+    protected static GameManager StartLevel(int level)
+    {
+        PlayerPrefs.SetInt("CurrentLevel", level);
+        Load(3);
+        return Find<GameManager>();
+    }
+
     protected static void Run(float seconds)
     {
         Engine.Run(seconds);
