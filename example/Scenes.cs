@@ -24,7 +24,11 @@ public static class Scenes
     {
         GameObject g = new GameObject(name);
         if (parent != null)
+        {
             g.transform.SetParent(parent.transform);
+            g.transform.localPosition = Vector3.zero;
+            g.transform.localRotation = Quaternion.identity;
+        }
         g.SetActive(active);
         return g;
     }
@@ -142,16 +146,21 @@ public static class Scenes
         car.tag = "Player";
         PlayerCarController carController = car.AddComponent<PlayerCarController>();
         car.AddComponent<Rigidbody>().isKinematic = true;
+        car.AddComponent<BoxCollider>();
         car.AddComponent<AudioSource>();
         Make("Target", car);
         carController.bullets_spawnPoints = new[] { Make("SpawnPoint L", car, new Vector3(-1, 1, 3)).transform, Make("SpawnPoint R", car, new Vector3(1, 1, 3)).transform };
         carController.deadPlayer = Make("DeadCar", prefabs);
 
         GameObject bulletEffect = Make("BulletEffect", prefabs);
-        GameObject playerBullet = Projectile<PlayerBulletMover>("PlayerBullet", prefabs).gameObject;
+        PlayerBulletMover bullet = Projectile<PlayerBulletMover>("PlayerBullet", prefabs);
+        bullet.Lifetime = 2;
+        GameObject playerBullet = bullet.gameObject;
         PlayerBulletMover bullet1 = Projectile<PlayerBulletMover>("PlayerBullet1", prefabs);
         bullet1.damage = 20;
+        bullet1.Lifetime = 2;
         MissileMover missile = Projectile<MissileMover>("Missile", prefabs);
+        missile.Lifetime = 3;
         missile.Speed = 60;
         missile.damage = 40;
         missile.collisionEffect = hitEffect;
@@ -304,6 +313,7 @@ public static class Scenes
             GameObject civilian = Make("Civilian " + i, manager.civilians, new Vector3(10 * i, 0, 40));
             civilian.tag = "Civilian";
             civilian.AddComponent<Animator>();
+            civilian.AddComponent<BoxCollider>();
             civilian.AddComponent<CiviliansAI>();
         }
         TrafficScene(manager, prefabs);
@@ -349,6 +359,7 @@ public static class Scenes
         GameObject tank = Make("Tank", prefabs);
         Enemy(tank, "EnemyTank");
         tank.AddComponent<Rigidbody>();
+        tank.AddComponent<BoxCollider>();
         EnemyTank enemyTank = tank.AddComponent<EnemyTank>();
         Material paint = new Material();
         Add<MeshRenderer>("Body", tank).materials = new[] { paint };

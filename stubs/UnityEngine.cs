@@ -652,7 +652,7 @@ namespace UnityEngine
                         Call(b, message);
 
             Invocation next;
-            while ((next = invokes.Where(i => i.due <= Time.time).OrderBy(i => i.due).ThenBy(i => i.order).FirstOrDefault()) != null)
+            while ((next = invokes.Where(i => i.due <= Time.time).OrderBy(i => i.order).FirstOrDefault()) != null)
             {
                 if (next.rate >= 0)
                     next.due += Math.Max(next.rate, Step);
