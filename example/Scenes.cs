@@ -317,6 +317,9 @@ public static class Scenes
             civilian.AddComponent<CiviliansAI>();
         }
         TrafficScene(manager, prefabs);
+        NewBehaviourScript mover = Make("MovingObject", null, new Vector3(0, 30, 100)).AddComponent<NewBehaviourScript>();
+        mover.transform.rotation = Quaternion.Euler(0, 90, 0);
+        mover.speed = 5;
     }
 
     static T Projectile<T>(string name, GameObject prefabs) where T : Component, new()

@@ -861,7 +861,7 @@ namespace UnityEngine
                 return copy;
             }
             Type type = value.GetType();
-            if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !(value is Object) && !(value is string) && !(value is Delegate))
+            if (type.IsClass && (type.Attributes & TypeAttributes.Serializable) != 0 && !(value is Object) && !(value is string) && !(value is Delegate))
             {
                 object copy = Activator.CreateInstance(type, true);
                 CopyFields(value, copy, type, map);
