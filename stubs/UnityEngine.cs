@@ -641,7 +641,7 @@ namespace UnityEngine
 
             List<MonoBehaviour> toStart;
             while ((toStart = behaviours.Where(b => !b.started && Live(b)).ToList()).Count > 0)
-                foreach (MonoBehaviour b in toStart.Where(b => !b.started))
+                foreach (MonoBehaviour b in toStart)
                 {
                     b.started = true;
                     Call(b, "Start");
@@ -702,9 +702,7 @@ namespace UnityEngine
                 return;
             try
             {
-                object result = m.Invoke(c, null);
-                if (result is IEnumerator routine && c is MonoBehaviour mb)
-                    mb.StartCoroutine(routine);
+                m.Invoke(c, null);
             }
             catch (Exception e)
             {
