@@ -215,7 +215,6 @@ namespace UnityEngine
         {
             switch (waitingOn)
             {
-                case null: return Engine.frame > yieldFrame;
                 case WaitForSeconds _: return Time.time >= wakeTime;
                 case AsyncOperation op: return op.isDone;
                 case Coroutine c: return c.done;
