@@ -298,6 +298,7 @@ public static class Scenes
         manager.playerPosition = playerPositions;
         manager.totalXP = 5000;
         manager.HealthSlider = Bar("HealthBar", bars, 100);
+        manager.HealthSlider.value = 100;
         manager.playerHealth = 100;
         manager.alwaysActiveEnemies = 3;
         manager.enemyCounter = 3;

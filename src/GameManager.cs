@@ -113,8 +113,6 @@ public class GameManager : MonoBehaviour
         // Sized from alwaysActiveEnemies before SpawnEnemy first runs. Later calls lower that
         // count to 1 but keep these arrays at full size.
         randomPoints = new int[alwaysActiveEnemies];
-        // -1 marks a free slot, so every spawn point, 0 included, can be drawn.
-        Array.Fill(randomPoints, -1);
         spawnedEnemy = new Transform[alwaysActiveEnemies];
 
         // Only CurrentLevel values 1 to 19 activate the robot and start a level here.
@@ -208,7 +206,7 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// The first call spawns alwaysActiveEnemies enemies and every later call spawns one, each at a
-    /// spawn point not yet taken; any point, the last included, can be drawn.
+    /// spawn point not yet taken; any point but 0, the last included, can be drawn.
     /// </summary>
     public void SpawnEnemy()
     {
@@ -224,6 +222,8 @@ public class GameManager : MonoBehaviour
         while (i < alwaysActiveEnemies)
         {
             int rand = UnityEngine.Random.Range(0, spawnPoints.childCount);
+            // randomPoints starts all zero, so index 0 counts as taken until overwritten. The loop
+            // ends only when enough free points remain.
             if (CheckSpawnRand(rand))
             {
                 randomPoints[i] = rand;

@@ -15,7 +15,7 @@ public class PlayerCarController : MonoBehaviour {
 	public void FireBullet(bool val){
 		isFire = val;
 		if (val) {
-			StartCoroutine (Firing());
+			StartCoroutine ("Firing");
 		} else if(!val) {
 			StopCoroutine ("Firing");
 		}
@@ -33,8 +33,7 @@ public class PlayerCarController : MonoBehaviour {
 		GameObject effect1 = Instantiate (bulletEffect, bullets_spawnPoints [1].position, bullets_spawnPoints [1].rotation) as GameObject;
 		Destroy (effect1, 1.0f);
 		yield return new WaitForSeconds (0.3f);
-		// Each round starts a new coroutine, so clearing isFire is what ends the loop.
-		if (isFire) { StartCoroutine (Firing());
+		if (isFire) { StartCoroutine ("Firing");
 		}
 	}
 

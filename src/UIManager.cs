@@ -119,7 +119,7 @@ public class UIManager : MonoBehaviour
 
         if (PlayerPrefs.GetInt("CurrentLevel") == 0)
         {
-            StartCoroutine(WaitAnimationClip());
+            StartCoroutine("WaitAnimationClip");
         }
 
     }
@@ -134,8 +134,6 @@ public class UIManager : MonoBehaviour
         for (int i = 0; i < animationClips.Length; i++)
         {
             {
-                // After a skip the loop keeps running and waiting but stops showing clips and
-                // hints.
                 if (!hasSkipped)
                     animationClips[i].SetActive(true);
 
@@ -209,8 +207,8 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Handler for the skip button. It hides the intro and goes straight to the story dialog;
-    /// hasSkipped keeps the running coroutine from showing more clips or hints.
+    /// Handler for the skip button. It stops the intro coroutine, hides the intro and goes straight
+    /// to the story dialog.
     /// </summary>
     public void Skip_Logic()
     {

@@ -1,5 +1,5 @@
 // Stand-in for the screen fader asset: moves the alpha of a full-screen Image to 1 (FadeIn) or
-// 0 (FadeOut) over the given seconds.
+// 0 (FadeOut) over the given seconds; StopAllFadings stops the fade and clears the screen.
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,19 +16,25 @@ public class Fader : MonoBehaviour
 
     public void FadeIn(float seconds)
     {
-        StopAllFadings();
+        StopAllCoroutines();
         StartCoroutine(Fade(1, seconds));
     }
 
     public void FadeOut(float seconds)
     {
-        StopAllFadings();
+        StopAllCoroutines();
         StartCoroutine(Fade(0, seconds));
     }
 
+    /// <summary>
+    /// Stops the fade and clears the screen.
+    /// </summary>
     public void StopAllFadings()
     {
         StopAllCoroutines();
+        Color c = fadeImage.color;
+        c.a = 0;
+        fadeImage.color = c;
     }
 
     IEnumerator Fade(float alpha, float seconds)

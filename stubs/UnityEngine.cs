@@ -206,6 +206,7 @@ namespace UnityEngine
     {
         internal IEnumerator routine;
         internal MonoBehaviour owner;
+        internal string methodName;
         internal object waitingOn;
         internal float wakeTime;
         internal int yieldFrame;
@@ -405,11 +406,22 @@ namespace UnityEngine
             return c;
         }
 
+        public Coroutine StartCoroutine(string methodName)
+        {
+            Coroutine c = StartCoroutine((IEnumerator)Engine.FindMethod(GetType(), methodName, null).Invoke(this, null));
+            c.methodName = methodName;
+            return c;
+        }
+
         /// <summary>
-        /// Stops only coroutines that were started by name; none here are, so this stops nothing,
-        /// as in Unity for StartCoroutine(Method()).
+        /// Stops only coroutines that were started by name, as in Unity: StartCoroutine(Method())
+        /// is not reached.
         /// </summary>
-        public void StopCoroutine(string methodName) { }
+        public void StopCoroutine(string methodName)
+        {
+            foreach (Coroutine c in coroutines.Where(c => c.methodName == methodName))
+                c.done = true;
+        }
 
         public void StopAllCoroutines()
         {

@@ -160,6 +160,17 @@ public class FormTests : GameTest
         Run(2.5f);
         Assert.Null(Find<PlayerBulletMover>());
 
+        car.FireBullet(true);
+        Run(0.1f);
+        car.FireBullet(false);
+        car.FireBullet(true);
+        Run(0.55f);
+        car.FireBullet(false);
+        int fired = 0;
+        for (PlayerBulletMover b; b = Find<PlayerBulletMover>(); fired++)
+            b.gameObject.SetActive(false);
+        Assert.Equal(6, fired);
+
         gm.playerHealth = 0;
         Run(0.04f);
         Assert.False(car);

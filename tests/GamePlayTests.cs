@@ -33,6 +33,7 @@ public class GamePlayTests : GameTest
         Assert.False(gm.timerRef.stop);
         Assert.Equal(160, gm.timerRef.timeSlider.maxValue);
         Assert.Equal(90, ui.levelPoints.maxValue);
+        Assert.Equal(100, gm.HealthSlider.value);
         Assert.Contains("Start Level 4 Start", Log);
     }
 
@@ -72,18 +73,22 @@ public class GamePlayTests : GameTest
     public void SkipHidesTheClipsAndGoesStraightToTheStory()
     {
         PlayerPrefs.SetInt("Skip", 1);
-        StartLevel(0);
+        GameManager gm = StartLevel(0);
         UIManager ui = UIManager.instance;
         Assert.True(ui.skipButton.activeSelf);
-        Run(1);
+        Run(4.5f);
         ui.Skip_Logic();
         Assert.All(ui.animationClips, g => Assert.False(g.activeSelf));
         Assert.True(ui.clipAudio.mute);
         Assert.True(ui.initialDialogue.activeSelf);
-        Run(35);
-        Assert.All(ui.animationClips, g => Assert.False(g.activeSelf));
+        string placed = gm.robotPlayer.transform.position.ToString();
+        Run(2);
         Assert.False(ui.instructionBox.activeSelf);
+        Assert.Equal(0, Fader.Instance.fadeImage.color.a);
+        Run(33);
+        Assert.All(ui.animationClips, g => Assert.False(g.activeSelf));
         Assert.Equal(ui.ss, ui.initialStory.Select(t => t.text));
+        Assert.Equal(placed, gm.robotPlayer.transform.position.ToString());
     }
 
     [Fact]
@@ -106,15 +111,26 @@ public class GamePlayTests : GameTest
     }
 
     [Fact]
-    public void AsManyEnemiesAsSpawnPointsTakeEveryPoint()
+    public void EnemiesTakePointsOneToLastAndEachKillRespawnsAtItsOwnPoint()
     {
         PlayerPrefs.SetInt("CurrentLevel", 1);
         SceneManager.LoadScene(3);
         Run(0.02f);
         GameManager gm = Find<GameManager>();
-        gm.alwaysActiveEnemies = gm.spawnPoints.childCount;
+        int last = gm.spawnPoints.childCount - 1;
+        gm.alwaysActiveEnemies = last - 1;
         Run(3.1f);
-        Assert.Equal(Enumerable.Range(0, gm.spawnPoints.childCount), gm.spawnedEnemy.Select(e => e.GetComponent<SpawnLocation>().GetIndex()).OrderBy(i => i));
+        int[] taken = gm.spawnedEnemy.Select(e => e.GetComponent<SpawnLocation>().GetIndex()).ToArray();
+        Assert.DoesNotContain(0, taken);
+        Assert.Contains(last, taken);
+
+        foreach (int point in new[] { last, taken.First(i => i != last) })
+        {
+            Transform[] before = gm.spawnedEnemy.ToArray();
+            UIManager.instance.AddToReward(10, point);
+            Run(7.1f);
+            Assert.Equal(point, Assert.Single(gm.spawnedEnemy.Except(before)).GetComponent<SpawnLocation>().GetIndex());
+        }
     }
 
     [Fact]
