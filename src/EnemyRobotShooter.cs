@@ -100,13 +100,12 @@ public class EnemyRobotShooter : MonoBehaviour
                     if(agent.isOnNavMesh)
                         agent.SetDestination(wayPoint.wP[random].position);
                     // Inside 30 units of the current waypoint a new index is drawn. The reroll
-                    // loop ends only when a different index comes up, so it needs at least two
-                    // waypoints.
+                    // loop ends when a different index comes up; a single waypoint is kept.
                     if (Vector3.Distance(transform.position, wayPoint.wP[random].position) < 30f)
                     {
                         int xyz = random;
                         random = Random.Range(0, wayPoint.wP.Length);
-                        while (random == xyz)
+                        while (random == xyz && wayPoint.wP.Length > 1)
                         {
                             random = Random.Range(0, wayPoint.wP.Length);
                         }
@@ -168,7 +167,7 @@ public class EnemyRobotShooter : MonoBehaviour
                         agent.transform.LookAt(playerTarget.transform);
                     }
                 }
-                else if (Vector3.Distance(transform.position, playerTarget.position) < 7f)
+                if (Vector3.Distance(transform.position, playerTarget.position) < 7f)
                 {
                     eRM.animator.SetBool("Stomp", true);
                 }

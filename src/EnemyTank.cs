@@ -86,9 +86,9 @@ public class EnemyTank : MonoBehaviour
     {
         tankHealth -= damage;
         healthSlider.value = tankHealth;
-        // Points are reported with this tank's spawn index. GameManager.num is decremented to keep
-        // its live enemy count before the object is destroyed.
-        if (tankHealth <= 0)
+        // Points are reported once, with this tank's spawn index. GameManager.num is decremented
+        // to keep its live enemy count before the object is destroyed.
+        if (tankHealth <= 0 && !dead)
         {
             UIManager.instance.AddToReward(destroyPoints, GetComponent<SpawnLocation>().GetIndex());
             GameObject blastGo = Instantiate(blast, transform.position, transform.rotation) as GameObject;

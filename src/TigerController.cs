@@ -92,19 +92,17 @@ public class TigerController : MonoBehaviour {
         if (val)
         {
             
-            StartCoroutine(Firing());
+            StartCoroutine("Firing");
         }
         else
         {
-            // This stops every coroutine on this component, including the other fire loops and any
-            // pending Wait that re-enables the buttons.
-            StopAllCoroutines();
+            // Stops this loop alone, so a pending Wait still re-enables the buttons.
+            StopCoroutine("Firing");
         }
     }
        /// <summary>
        /// Each pass fires from spawn points 0 and 1, so at least two are needed. It restarts itself
-       /// every 0.3 s until the coroutines are stopped, and each call with true starts another
-       /// loop.
+       /// every 0.3 s until it is stopped by name, and each call with true starts another loop.
        /// </summary>
        IEnumerator Firing()
         {
@@ -123,14 +121,14 @@ public class TigerController : MonoBehaviour {
         Destroy(effect2, 1f);
 
         yield return new WaitForSeconds(0.3f);
-            StartCoroutine(Firing());
+            StartCoroutine("Firing");
         }
 
     public void FireBullet1(bool val)
     {
-        if (val)  StartCoroutine(Firing1());
+        if (val)  StartCoroutine("Firing1");
         else
-            StopAllCoroutines(); 
+            StopCoroutine("Firing1"); 
     }
 
     IEnumerator Firing1()
@@ -140,14 +138,14 @@ public class TigerController : MonoBehaviour {
         Instantiate(player_Bullet1, bullets_spawnPoints[1].position,
           bullets_spawnPoints[1].rotation);
         yield return new WaitForSeconds(0.3f);
-        StartCoroutine(Firing1());
+        StartCoroutine("Firing1");
     }
 
     public void FireMissile(bool val)
     {
-        if (val) StartCoroutine(FireMissile1());
+        if (val) StartCoroutine("FireMissile1");
         else
-            StopAllCoroutines();
+            StopCoroutine("FireMissile1");
     }
     IEnumerator FireMissile1()
     {
@@ -157,7 +155,7 @@ public class TigerController : MonoBehaviour {
           bullets_spawnPoints[1].rotation);
         // Missiles repeat every 0.5 s, slower than the 0.3 s bullet loops.
         yield return new WaitForSeconds(0.5f);
-        StartCoroutine(FireMissile1());
+        StartCoroutine("FireMissile1");
     }
 
     public void RightPunch()

@@ -100,6 +100,7 @@ public class EnemyTests : GameTest
         tank.ReduceEnemyHealth(40);
         Assert.Equal(60, tank.healthSlider.value);
         tank.ReduceEnemyHealth(60);
+        tank.ReduceEnemyHealth(10);
         Assert.Equal(20, UIManager.instance.currentPoints);
         Assert.Same(tank.damageMat[0], tank.transform.GetChild(0).GetComponent<MeshRenderer>().materials[0]);
         Assert.Same(tank.damageMat[0], tank.transform.GetChild(5).GetChild(6).GetComponent<MeshRenderer>().materials[0]);
@@ -136,6 +137,10 @@ public class EnemyTests : GameTest
         Assert.True(robot.transform.forward.z > 0.99f);
         robot.SendMessage("EnemyShoot");
         Assert.Equal((robot.bulletSpawnPoint.forward * 60).ToString(), Find<PlayerBulletMover>().GetComponent<Rigidbody>().velocity.ToString());
+        Assert.False(anim.GetBool("Stomp"));
+        gm.robotPlayer.transform.position = robot.transform.position + new Vector3(0, 0, 5);
+        Run(1);
+        Assert.True(anim.GetBool("Stomp"));
 
         gm.gameOver = true;
         Run(1);
@@ -149,6 +154,12 @@ public class EnemyTests : GameTest
         EnemyRobotShooter other = Spawn<EnemyRobotShooter>(gm, 2, 1);
         other.SendMessage("OnTriggerEnter", gm.carPlayer.GetComponent<Collider>());
         Assert.Same(gm.carPlayer.transform.GetChild(0), other.playerTarget);
+
+        while (gm.spawnPoints.childCount > 1)
+            gm.spawnPoints.GetChild(1).SetParent(null);
+        EnemyRobotShooter lone = Spawn<EnemyRobotShooter>(gm, 2, 0);
+        Assert.True(System.Threading.Tasks.Task.Run(() => Run(1.1f)).Wait(5000));
+        Assert.Equal(lone.wayPoint.wP[0].position, lone.agent.destination);
     }
 
     [Fact]

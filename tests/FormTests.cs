@@ -69,6 +69,7 @@ public class FormTests : GameTest
         tiger.FireMissile(false);
         Run(3.1f);
         Assert.Null(Find<MissileMover>());
+        Assert.Null(Find<PlayerBulletMover>());
     }
 
     [Fact]
@@ -122,6 +123,7 @@ public class FormTests : GameTest
     {
         StartAsRhino();
         tiger.LockControls(1);
+        tiger.FireBullet(false);
         Assert.False(tiger.right.interactable);
         Assert.Equal(Color.red, tiger.right.GetComponent<Image>().color);
         Assert.False(tiger.jumpSprite.interactable);
