@@ -220,7 +220,7 @@ public class EnemyRobotShooter : MonoBehaviour
     /// </summary>
     public void EnemyShoot()
     {
-        GameObject go = Instantiate(bulletParticle, bulletSpawnPoint.position, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(bulletParticle, bulletSpawnPoint.position, Quaternion.identity);
         go.GetComponent<Rigidbody>().velocity = bulletSpawnPoint.forward * bulletSpeed;
     }
 

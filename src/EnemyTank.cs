@@ -91,7 +91,7 @@ public class EnemyTank : MonoBehaviour
         if (tankHealth <= 0 && !dead)
         {
             UIManager.instance.AddToReward(destroyPoints, GetComponent<SpawnLocation>().GetIndex());
-            GameObject blastGo = Instantiate(blast, transform.position, transform.rotation) as GameObject;
+            GameObject blastGo = Instantiate(blast, transform.position, transform.rotation);
             Destroy(blastGo, 2f);
             dead = true;
             tankHealth = 0;

@@ -103,7 +103,7 @@ public class GameManager : MonoBehaviour
         // The road collider is enabled only for the rhino and car forms (transformations 0 and 2)
         // and disabled again for 1 and 3.
         roadCollider.enabled = false;
-        GameObject go = Instantiate(transformation) as GameObject;
+        GameObject go = Instantiate(transformation);
         // Prefab child order matters: child 0 is the car animation, child 1 the robot/rhino
         // animation.
         car_T_Anim = go.transform.GetChild(0).gameObject;
@@ -227,7 +227,7 @@ public class GameManager : MonoBehaviour
             if (CheckSpawnRand(rand))
             {
                 randomPoints[i] = rand;
-                spawnedEnemy[i] = Instantiate(enemies[randomEnemy], spawnPoints.GetChild(rand).position, spawnPoints.GetChild(rand).rotation) as Transform;
+                spawnedEnemy[i] = Instantiate(enemies[randomEnemy], spawnPoints.GetChild(rand).position, spawnPoints.GetChild(rand).rotation);
                 spawnedEnemy[i].GetComponent<SpawnLocation>().SetIndex(rand);
                 i++;
                 // The next type is drawn after each spawn, so the first enemy in a level always
@@ -257,7 +257,7 @@ public class GameManager : MonoBehaviour
             randomEnemy = UnityEngine.Random.Range(0, enemyCounter);
             if (num < alwaysActiveEnemies)
             {
-                spawnedEnemy[randomEnemy] = Instantiate(enemies[randomEnemy], spawnPoints.GetChild(spawnCounter).position, spawnPoints.GetChild(spawnCounter).rotation) as Transform;
+                spawnedEnemy[randomEnemy] = Instantiate(enemies[randomEnemy], spawnPoints.GetChild(spawnCounter).position, spawnPoints.GetChild(spawnCounter).rotation);
                 spawnedEnemy[randomEnemy].GetComponent<SpawnLocation>().SetIndex(spawnCounter);
                 spawnCounter++;
             }
@@ -319,7 +319,7 @@ public class GameManager : MonoBehaviour
                 if (activePlayer.GetComponent<PlayerShootingControls>() != null)
                 {
                     activePlayer.GetComponent<Animator>().SetTrigger("Death");
-                    GameObject blastGo = Instantiate(blast, activePlayer.transform.position, activePlayer.transform.rotation) as GameObject;
+                    GameObject blastGo = Instantiate(blast, activePlayer.transform.position, activePlayer.transform.rotation);
                     Destroy(blastGo, 2f);
                 }
                 UIManager.instance.Controls[0].SetActive(false);

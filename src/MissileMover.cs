@@ -43,7 +43,7 @@ public class MissileMover : MonoBehaviour {
 
 		// The effect is removed after one second; the missile is destroyed whatever it hit.
 		if (collisionEffect) {
-			GameObject o = Instantiate (collisionEffect, transform.position, transform.rotation) as GameObject;
+			GameObject o = Instantiate (collisionEffect, transform.position, transform.rotation);
 				Destroy (o, 1);
         }
 		Destroy (gameObject);
@@ -66,7 +66,7 @@ public class MissileMover : MonoBehaviour {
 		} 
 
 		if (collisionEffect) {
-			GameObject o = Instantiate (collisionEffect, transform.position, transform.rotation) as GameObject;
+			GameObject o = Instantiate (collisionEffect, transform.position, transform.rotation);
 			Destroy (o, 1);
 		}
 		Destroy (gameObject);

@@ -28,9 +28,9 @@ public class PlayerCarController : MonoBehaviour {
 	IEnumerator Firing(){
 		Instantiate (player_Bullet,bullets_spawnPoints [0].position, bullets_spawnPoints [0].rotation);
 		Instantiate (player_Bullet,bullets_spawnPoints[1].position, bullets_spawnPoints[1].rotation);
-		GameObject effect = Instantiate (bulletEffect, bullets_spawnPoints [0].position, bullets_spawnPoints [0].rotation) as GameObject;
+		GameObject effect = Instantiate (bulletEffect, bullets_spawnPoints [0].position, bullets_spawnPoints [0].rotation);
 		Destroy (effect, 1.0f);
-		GameObject effect1 = Instantiate (bulletEffect, bullets_spawnPoints [1].position, bullets_spawnPoints [1].rotation) as GameObject;
+		GameObject effect1 = Instantiate (bulletEffect, bullets_spawnPoints [1].position, bullets_spawnPoints [1].rotation);
 		Destroy (effect1, 1.0f);
 		yield return new WaitForSeconds (0.3f);
 		if (isFire) { StartCoroutine ("Firing");
