@@ -103,9 +103,9 @@ public class EnemyRobotShooter : MonoBehaviour
                     // loop ends when a different index comes up; a single waypoint is kept.
                     if (Vector3.Distance(transform.position, wayPoint.wP[random].position) < 30f)
                     {
-                        int xyz = random;
+                        int lastIndex = random;
                         random = Random.Range(0, wayPoint.wP.Length);
-                        while (random == xyz && wayPoint.wP.Length > 1)
+                        while (random == lastIndex && wayPoint.wP.Length > 1)
                         {
                             random = Random.Range(0, wayPoint.wP.Length);
                         }

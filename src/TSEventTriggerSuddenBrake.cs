@@ -4,7 +4,7 @@ public class TSEventTriggerSuddenBrake : TSEventTrigger
 {
     public float stopTime = 10f;
 
-    private UnityEngine.WaitForSeconds w1;
+    private UnityEngine.WaitForSeconds brakeWait;
 
     /// <summary>
     /// Waits frame by frame until a car reserves the starting point, brakes it for stopTime, then
@@ -26,7 +26,7 @@ public class TSEventTriggerSuddenBrake : TSEventTrigger
         DisableCarAI();
         this.tAI.GetComponent<TSSimpleCar>().OnAIUpdate(0, 1, 0, false);
 
-        yield return (this.w1);
+        yield return (this.brakeWait);
         this.EnableCarAI();
         this.tAI = null;
     }
@@ -35,7 +35,7 @@ public class TSEventTriggerSuddenBrake : TSEventTrigger
     {
         base.Awake();
         // Built once, so later stopTime changes have no effect.
-        this.w1 = new UnityEngine.WaitForSeconds(this.stopTime);
+        this.brakeWait = new UnityEngine.WaitForSeconds(this.stopTime);
     }
 
     public override void InitializeMe()
